@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class ComboManager : MonoBehaviour
+{
+    public int currentCombo;
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class MenuIntroMusic : MonoBehaviour
+{
+    void Awake()
+    {
+        DontDestroyOnLoad(gameObject);
+    }
+}
