@@ -248,6 +248,5 @@ public class GameTests
         Input.held.Add(KeyCode.LeftShift);
         Frame();
         Assert.Equal(player.focusSpeed, body.velocity.x);
-        Input.held.Clear();
     }
 }
